@@ -44,7 +44,7 @@ namespace testgen.Tests
             string usage = Text(1513820717, 4) + Text(1513820672, 4) + Text(1513820921, 5) + Text(1513820886, 0)
                 + Text(1513820804, 6) + Text(1513820825, 7) + Text(1513820451, 8) + Environment.NewLine;
 
-            Assert.Equal((0, usage), Run("-" + Project + ":x.csproj", "loose"));
+            Assert.Equal((1, usage), Run("-" + Project + ":x.csproj", "loose"));
         }
 
         /// <summary>
@@ -58,12 +58,14 @@ namespace testgen.Tests
             string pattern = Path.Combine(folder, "*.cs");
             string nl = Environment.NewLine;
 
-            Assert.Equal((0, Text(1513821027, 5) + nl + Text(1513821183, 7) + nl + Text(1513820787, 6) + missing + nl),
+            Assert.Equal((1, Text(1513821027, 5) + nl + Text(1513821183, 7) + nl + Text(1513820787, 6) + missing + nl),
                 Run("-" + Source, "-" + Output + ":" + missing));
-            Assert.Equal((0, Text(1513821017, 3) + nl + Text(1513821148, 7) + pattern + nl + Text(1513821113, 3) + nl),
+            Assert.Equal((1, Text(1513821017, 3) + nl + Text(1513821148, 7) + pattern + nl + Text(1513821113, 3) + nl),
                 Run("-" + Project, "-" + Source + ":" + pattern));
-            Assert.Equal((0, Text(1513820986, 2) + missing + nl + Text(1513820935, 3) + nl + Text(1513821073, 1) + nl),
+            Assert.Equal((1, Text(1513820986, 2) + missing + nl + Text(1513820935, 3) + nl + Text(1513821073, 1) + nl),
                 Run("-" + Project + ":" + missing, "-" + Output));
+            Assert.Equal((1, Text(1513821027, 5) + nl + Text(1513821148, 7) + Path.Combine(missing, "*.cs") + nl),
+                Run("-" + Source + ":" + Path.Combine(missing, "*.cs"), "-" + Output + ":" + folder));
             Assert.Empty(Directory.GetFileSystemEntries(folder));
         }
 
@@ -148,8 +150,19 @@ namespace Demo.Maths
             string sdkProject = Path.Combine(folder, "Sdk.csproj");
             File.WriteAllText(sdkProject, "<Project Sdk=\"Microsoft.NET.Sdk\" />");
             args[0] = "-" + Project + ":" + sdkProject;
+            args[1] = "-" + Source + ":Calc.cs";
             args[2] = "-" + Output + ":" + Directory.CreateDirectory(Path.Combine(folder, "sdk")).FullName;
-            Assert.Equal(0, Run(args).Code);
+            string current = Directory.GetCurrentDirectory();
+            Directory.SetCurrentDirectory(sources);
+            try
+            {
+                Assert.Equal(0, Run(args).Code);
+            }
+            finally
+            {
+                Directory.SetCurrentDirectory(current);
+            }
+            Assert.True(File.Exists(Path.Combine(folder, "sdk", "CalcTest.cs")));
             Assert.Equal("<Project Sdk=\"Microsoft.NET.Sdk\" />", File.ReadAllText(sdkProject));
 
             File.WriteAllText(project, "not xml");

@@ -20,8 +20,7 @@ namespace KellermanSoftware.testgen
 
             try
             {
-                // An invalid command line still returns 0, because only a thrown exception gives
-                // 1.
+                // An invalid command line returns 1, as does a thrown exception.
                 if (ValidateParameters(parameters))
                 {
                     Generate gen = new Generate();
@@ -30,8 +29,8 @@ namespace KellermanSoftware.testgen
 
                     // The pattern is split into its folder and its file-name part so that
                     // wildcards in the file name are expanded by Directory.GetFiles, and only the
-                    // matches are passed to the generator.
-                    filesToGenerate.AddRange(Directory.GetFiles(Path.GetDirectoryName(parameters[KeyChecker.StringTables.ComposeText(1513821034, 0, 15)]),
+                    // matches are passed to the generator. A bare file name stands in the current folder.
+                    filesToGenerate.AddRange(Directory.GetFiles(Path.GetDirectoryName(Path.GetFullPath(parameters[KeyChecker.StringTables.ComposeText(1513821034, 0, 15)])),
                                                    Path.GetFileName(parameters[KeyChecker.StringTables.ComposeText(1513821036, 6, 30)])));
 
                     // The files passed here are the files matched at this point, not the ones
@@ -41,6 +40,10 @@ namespace KellermanSoftware.testgen
                                                    parameters[KeyChecker.StringTables.ComposeText(1513821039, 1, 7)],
                                                    parameters[KeyChecker.StringTables.ComposeText(1513821025, 3, 19)]);
 
+                }
+                else
+                {
+                    return 1;
                 }
 
                 return 0;
@@ -104,8 +107,9 @@ namespace KellermanSoftware.testgen
                 result = false;
             }
             else if (!File.Exists(parms[KeyChecker.StringTables.ComposeText(1513821033, 3, 9)])
-                && Directory.GetFiles(Path.GetDirectoryName(parms[KeyChecker.StringTables.ComposeText(1513821032, 2, 1)]),
-                                      Path.GetFileName(parms[KeyChecker.StringTables.ComposeText(1513821039, 5, 24)])).Length == 0)
+                && (!Directory.Exists(Path.GetDirectoryName(Path.GetFullPath(parms[KeyChecker.StringTables.ComposeText(1513821032, 2, 1)])))
+                    || Directory.GetFiles(Path.GetDirectoryName(Path.GetFullPath(parms[KeyChecker.StringTables.ComposeText(1513821032, 2, 1)])),
+                                      Path.GetFileName(parms[KeyChecker.StringTables.ComposeText(1513821039, 5, 24)])).Length == 0))
             {
                 Console.WriteLine(KeyChecker.StringTables.ComposeText(1513821148, 7, 5) + parms[KeyChecker.StringTables.ComposeText(1513821026, 8, 27)]);
                 result = false;
